@@ -31,7 +31,7 @@ class NotifyEx
 
         s_tsmiShow = new ToolStripMenuItem();
         s_tsmiShow.Text = "显示";
-        s_tsmiShow.Tag = 2;
+        s_tsmiShow.Tag = 1;
         s_tsmiShow.Click += new EventHandler(tsmiClick);
 
         s_cmsNotify = new ContextMenuStrip();

@@ -125,7 +125,7 @@ namespace NaviLoader
             if (g_strErrCityList.Length > 0)
             {
                 ShowMsg(g_strErrCityList.ToString(), 1);
-                g_frmMainWnd.OnFunc_GetDeviceRoot(0);
+                g_frmMainWnd.OnFunc_GetDeviceRoot(null);
                 return;
             }
 

@@ -272,6 +272,7 @@ namespace NaviLoader
             this.Controls.Add(this.OnMain_pnlMain);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "frmMainWnd";
+            this.Text = "MapLoader 2.0";
             this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.OnCase_MouseDown);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmMainWnd_FormClosing);
             ((System.ComponentModel.ISupportInitialize)(this.OnCase_picMin)).EndInit();

@@ -41,13 +41,17 @@ namespace NaviLoader
             public const int SC_RESTORE  = 0xF120;
         }
 
-        private static class Win32
+        private static unsafe class Win32
         {
-            [DllImport("user32.dll")]
-            public static extern bool PostMessageW(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+            public static bool PostMessageW(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
+            {
+                return Module1.PostMessageW((HWND__*)hWnd, (uint)msg, (uint)(long)wParam, (int)lParam) != 0;
+            }
 
-            [DllImport("user32.dll")]
-            public static extern bool FlashWindow(IntPtr hWnd, bool bInvert);
+            public static bool FlashWindow(IntPtr hWnd, bool bInvert)
+            {
+                return Module1.FlashWindow((HWND__*)hWnd, bInvert ? 1 : 0) != 0;
+            }
         }
 
         public frmMainWnd()
@@ -80,7 +84,7 @@ namespace NaviLoader
        
             NotifyEx.Init();
             NotifyEx.SetIcon(CGDeal.g_icoLogo);
-            NotifyEx.SetEvent(new NotifyEvent(OnCase_NotifyEvent));
+            NotifyEx.SetEvent(type => OnCase_NotifyEvent((NotifyID)type));
             ToolTipEx.Init();
             this.DoubleBuffered = true;
             // The borderless form has no caption bar, so its Text is shown in this label.
@@ -118,6 +122,8 @@ namespace NaviLoader
 
             ControlEx.AddAt(this,m_ucWeather, 0);  //进行添加
 
+            FreshSkin();
+
         }
         /*-------------------------------------------------------
          *  刷新皮肤
@@ -126,6 +132,7 @@ namespace NaviLoader
          */
         private void FreshSkin()
         {
+            this.BackgroundImage = CGDeal.g_imgPic[1];
             // Calling the leave handlers sets the normal image on each caption button.
             OnCase_MouseLeave(OnCase_picMin, null);
             OnCase_MouseLeave(OnCase_picClose, null);
@@ -209,9 +216,9 @@ namespace NaviLoader
                     IntPtr lPar, wPhrs;
                     lPar = m.LParam;
                     wPhrs = m.WParam;
-                    // wParam carries the device event code and lParam its data; both are cut to
-                    // int before they are handed on.
-                    CGDeal.DeviceChange(wPhrs.ToInt32(), lPar.ToInt32());
+                    // wParam carries the device event code, cut to int; lParam is the address of
+                    // its data and is handed on whole.
+                    CGDeal.DeviceChange(wPhrs.ToInt32(), lPar);
                     break;
 
                     /*------------------------------
@@ -307,7 +314,7 @@ namespace NaviLoader
          *  拖动窗口
          *  
          */
-        private void OnCase_MouseDown(Object sender, MouseEventArgs e)
+        private unsafe void OnCase_MouseDown(Object sender, MouseEventArgs e)
         {
             // Drags the borderless window. Both the form and the title label are wired to this
             // handler.

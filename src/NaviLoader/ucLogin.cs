@@ -156,6 +156,22 @@ namespace NaviLoader
             Logout();
         }
 
+        /// <summary>
+        /// The signed-in view after a successful sign-in; the name is kept for the next start and
+        /// the weather follows the user's city.
+        /// </summary>
+        void ShowUserName()
+        {
+            SetLogin(0);
+            CGDeal.SetIni("User", "Name", m_strUserName);
+            CGDeal.StartWeather();
+        }
+
+        void ucLogin_Load(object sender, EventArgs e)
+        {
+            ShowUserName(CGDeal.GetIni("User", "Name"));
+        }
+
         void Logout()
         {
             // Clearing the shared sign-in record is what makes the rest of the program treat the

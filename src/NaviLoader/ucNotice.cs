@@ -18,6 +18,7 @@ namespace NaviLoader
 		private int m_bClickNext = 0;
 		private System.Windows.Forms.CheckBox chk_Iknow;
 		private System.Windows.Forms.Label btn_ok;
+		private System.Windows.Forms.Label lbl_Text;
 
 		/// <summary> 
 		/// Required designer variable.
@@ -105,6 +106,38 @@ namespace NaviLoader
 			this.PerformLayout();
 		}
 		#endregion
+
+		/// <summary>
+		/// Shows the notice text and arms ShowNext.
+		/// </summary>
+		public void BeginShow()
+		{
+			if (lbl_Text == null)
+			{
+				lbl_Text = new Label();
+				lbl_Text.BackColor = Color.Transparent;
+				lbl_Text.Font = new Font("SimSun", 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((System.Byte)(134)));
+				lbl_Text.Location = new Point(23, 24);
+				lbl_Text.Size = new Size(520, 300);
+				lbl_Text.Text = "升级地图数据前，请注意：\n\n" +
+					"1. 请用USB数据线连接手机，并把手机设为U盘模式；\n\n" +
+					"2. 下载、恢复或删除数据时，请不要拔出手机，也不要关闭本程序；\n\n" +
+					"3. 请确认手机存储卡有足够的空间存放地图数据；\n\n" +
+					"4. 数据恢复完成后，请重新启动手机上的导航软件。";
+				Controls.Add(lbl_Text);
+			}
+			m_bClickNext = 1;
+		}
+
+		/// <summary>
+		/// Keeps the 以后不再显示 box in NaviLoader.ini [Notice] Known.
+		/// </summary>
+		private int IsKnowed()
+		{
+			int bKnow = chk_Iknow.Checked ? 1 : 0;
+			CGDeal.SetIni("Notice", "Known", bKnow.ToString());
+			return bKnow;
+		}
 
 		public void ShowNext()
 		{

@@ -25,6 +25,18 @@ namespace NaviLoader
         public ucOprtData()
         {
             InitializeComponent();
+
+            // 三种选择状态的图片：0-未选；1-全选；2-部分选择
+            img_Check = new ImageList();
+            img_Check.ImageSize = new Size(16, 16);
+            img_Check.Images.AddRange(new Image[] { CGDeal.g_imgPic[21], CGDeal.g_imgPic[22], CGDeal.g_imgPic[23] });
+            tree_DataVer.SmallImageList = img_Check;
+            m_stRootNodes = tree_DataVer.Nodes;
+            ucOprtData_MouseLeave(btn_Load, null);
+            ucOprtData_MouseLeave(btn_Update, null);
+            ucOprtData_MouseLeave(btn_Del, null);
+            pnl_Prg.BackgroundImage = CGDeal.g_imgPic[24];
+            pic_Prg.BackgroundImage = CGDeal.g_imgPic[0];
         }
         #endregion 用户控件自我初始化
 

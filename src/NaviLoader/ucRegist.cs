@@ -267,5 +267,20 @@ namespace NaviLoader
             // Invoke是.Net为了解决跨线程访问界面控件
             this.Invoke((MethodInvoker)RegistBack);
         }
+
+        private void RegistBack()
+        {
+            btn_regist.Enabled = true;
+            btn_clean.Enabled = true;
+
+            if (m_strRegistBack != null)
+            {
+                CGDeal.ShowMsg(m_strRegistBack, 1);
+                return;
+            }
+            CGDeal.ShowMsg("注册成功！", 1);
+            CleanTextBox();
+            CGDeal.g_frmMainWnd.m_ucLogin.ShowUserName(m_stRegist.username);
+        }
     }
 }

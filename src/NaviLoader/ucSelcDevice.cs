@@ -19,6 +19,8 @@ namespace NaviLoader
 		/// Required designer variable.
 		/// </summary>
 		private System.ComponentModel.Container components = null;
+		private String m_strBrand = null;
+		private String m_strDevice = null;
 
 		public ucSelcDevice()
 		{
@@ -108,6 +110,109 @@ namespace NaviLoader
 		}
 		#endregion
 		
+
+		private void Manual_dispose()
+		{
+			if (components != null)
+				components.Dispose();
+		}
+
+		/// <summary>
+		/// One label per brand of device.ini; a click lists that brand's models.
+		/// </summary>
+		unsafe private void pnl_Brand_Init()
+		{
+			tagDeviceIni stBrand;
+			fixed (char* szSection = "Brand")
+			{
+				Module1.ReadDeviceIni(&stBrand, szSection);
+			}
+			for (int i = 0; i < stBrand.nCount; i++)
+			{
+				Label lbl = NewItem(new String(stBrand.pszItems[i]), i, 100);
+				lbl.MouseClick += new System.Windows.Forms.MouseEventHandler(this.pnl_Brand_MouseClick);
+				pnl_Brand.Controls.Add(lbl);
+			}
+			Module1.FreeDeviceIni(&stBrand);
+			if (pnl_Brand.Controls.Count > 0)
+				pnl_Brand_MouseClick(pnl_Brand.Controls[0], null);
+		}
+
+		/// <summary>
+		/// One label per model of the chosen brand; a click chooses the model.
+		/// </summary>
+		unsafe private void pnl_Device_Init()
+		{
+			tagDeviceIni stDevice;
+			pnl_Device.Controls.Clear();
+			m_strDevice = null;
+			if (m_strBrand == null)
+				return;
+			fixed (char* szSection = m_strBrand)
+			{
+				Module1.ReadDeviceIni(&stDevice, szSection);
+			}
+			for (int i = 0; i < stDevice.nCount; i++)
+			{
+				Label lbl = NewItem(new String(stDevice.pszItems[i]), i, 125);
+				lbl.MouseClick += new System.Windows.Forms.MouseEventHandler(this.pnl_Device_MouseClick);
+				pnl_Device.Controls.Add(lbl);
+			}
+			Module1.FreeDeviceIni(&stDevice);
+		}
+
+		private Label NewItem(String strText, int nIndex, int nWidth)
+		{
+			Label lbl = new Label();
+			int nColumns = 500 / nWidth;
+			lbl.Text = strText;
+			lbl.TextAlign = ContentAlignment.MiddleCenter;
+			lbl.Font = new System.Drawing.Font("SimSun", 10.5F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(134)));
+			lbl.BackColor = Color.White;
+			lbl.Cursor = Cursors.Hand;
+			lbl.Size = new Size(nWidth - 5, 26);
+			lbl.Location = new Point(nIndex % nColumns * nWidth, nIndex / nColumns * 30);
+			lbl.MouseEnter += new System.EventHandler(this.pnl_Device_MouseEnter);
+			lbl.MouseLeave += new System.EventHandler(this.pnl_Device_MouseLeave);
+			return lbl;
+		}
+
+		private static void Mark(Control.ControlCollection items, Object sender)
+		{
+			foreach (Control item in items)
+				item.BackColor = item.Equals(sender) ? Color.LightBlue : Color.White;
+		}
+
+		private void pnl_Brand_MouseClick(System.Object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			Mark(pnl_Brand.Controls, sender);
+			m_strBrand = ((Label)sender).Text;
+			pnl_Device_Init();
+		}
+
+		private void pnl_Device_MouseClick(System.Object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			Mark(pnl_Device.Controls, sender);
+			m_strDevice = ((Label)sender).Text;
+		}
+
+		/// <summary>
+		/// 确 定: the chosen model goes to the current phone and is saved on it.
+		/// </summary>
+		unsafe private void ucSelcDevice_MouseClick(System.Object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			if (m_strDevice == null)
+			{
+				CGDeal.ShowMsg("请选择手机型号！", 1);
+				return;
+			}
+			fixed (char* szDevice = m_strDevice)
+			{
+				Module1.SetGoalPath(CGDeal.g_pDevice, szDevice, Convert.ToInt32(GConfirm.Unconfirmed), Convert.ToInt32(GConfirm.Unconfirmed));
+			}
+			Module1.SaveGoalPath(CGDeal.g_pDevice);
+			CGDeal.SetDevice(CGDeal.g_pDevice);
+		}
 
 		/// <summary>
 		/// Gives the OK label its normal-state image at startup, so it looks the same as after the

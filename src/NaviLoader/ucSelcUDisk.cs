@@ -142,6 +142,39 @@ namespace NaviLoader
 		}
 
 		/// <summary>
+		/// 设置路径: asks for each removable drive whether it is the phone; the first yes becomes
+		/// the phone's root.
+		/// </summary>
+		unsafe private void SetUDsik()
+		{
+			char* szRoot = stackalloc char[4];
+			char* szLabel = stackalloc char[130];
+			uint uDrives = Module1.GetLogicalDrives();
+			int bFound = 0;
+
+			for (char c = 'A'; c <= 'Z'; c++)
+			{
+				if ((uDrives & (1u << (c - 'A'))) == 0)
+					continue;
+				szRoot[0] = c;
+				szRoot[1] = ':';
+				szRoot[2] = '\\';
+				szRoot[3] = '\0';
+				if (Module1.GetDriveTypeW(szRoot) != 2)
+					continue;
+				bFound = 1;
+				szLabel[0] = '\0';
+				Module1.GetVolumeInformationW(szRoot, szLabel, 130, null, null, null, null, 0);
+				if (CGDeal.ShowMsg(String.Format("可移动磁盘 {0}({1}:) 是您的手机吗？", new String(szLabel), c), 2) != 0)
+				{
+					CGDeal.SetDeviceRoot(m_pszDeviceName, szRoot);
+					return;
+				}
+			}
+			CGDeal.ShowMsg(bFound == 0 ? "没有找到可移动磁盘，请把手机设为U盘模式后再试！" : "没有设置手机所在的盘符！", 1);
+		}
+
+		/// <summary>
 		/// base.Dispose runs in finally, so a failure in Manual_dispose cannot skip it.
 		/// </summary>
 		protected override void Dispose( bool disposing )
