@@ -56,6 +56,8 @@ class CWebGlobal
         XmlDocument xmlDocument = new XmlDocument();
         if (xmlDocument == null) return null;
         xmlDocument.LoadXml(strReader.ReadToEnd());
+        // Closing the response frees its connection for the next request to the same server.
+        httpWebResponse.Close();
 
         return xmlDocument;
     }

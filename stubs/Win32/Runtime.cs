@@ -285,10 +285,11 @@ internal partial class Module1
     {
         try
         {
-            // Mono's Process.HasExited can't tell for a process it didn't start; Linux's /proc can.
+            // Mono's Process.HasExited can't tell for a process it didn't start; Linux's /proc can
+            // (a process that has ended but isn't reaped yet keeps an empty command line there).
             if (Directory.Exists("/proc/self"))
             {
-                return Directory.Exists("/proc/" + pid);
+                return File.Exists("/proc/" + pid + "/cmdline") && File.ReadAllText("/proc/" + pid + "/cmdline").Length > 0;
             }
             return !Process.GetProcessById(pid).HasExited;
         }

@@ -18,7 +18,8 @@ internal partial class Module1
 
     private static int DeliverMessage(Control ctrl, uint msg, uint wParam, int lParam)
     {
-        object[] args = { Message.Create(ctrl.Handle, (int)msg, (IntPtr)(long)wParam, (IntPtr)lParam) };
+        // wParam widens as a 32-bit process's would, so (int)m.WParam gives back the value sent.
+        object[] args = { Message.Create(ctrl.Handle, (int)msg, (IntPtr)(int)wParam, (IntPtr)lParam) };
         controlWndProc.Invoke(ctrl, args);
         int result = (int)(long)((Message)args[0]).Result;
         Form form = ctrl as Form ?? ctrl.FindForm();
