@@ -49,10 +49,18 @@ namespace NaviLoader
         }
 
         [STAThread]
-        unsafe static void Main()
+        static void Main()
         {
             Application.EnableVisualStyles();
-            if (InitGlobalData(Application.StartupPath) == 0)
+            Run(Application.StartupPath);
+        }
+
+        /// <summary>
+        /// Starts the program from the folder of its files and runs the main window until it closes.
+        /// </summary>
+        unsafe static public void Run(String strAppPath)
+        {
+            if (InitGlobalData(strAppPath) == 0)
             {
                 MessageBox.Show("程序已经在运行！", "MapLoader 2.0");
                 FreeGlobalData();
