@@ -22,6 +22,7 @@ public sealed class App
     public static readonly NaviServer.Server Server = new NaviServer.Server(ServerData);
     public static int Port;
     static bool s_bStarted;
+    static Exception s_expUi;
 
     public static frmMainWnd Main => CGDeal.g_frmMainWnd;
 
@@ -46,6 +47,8 @@ public sealed class App
         string ini = AppPath + "/NaviLoader.ini";
         File.WriteAllText(ini, File.ReadAllText(ini).Replace("127.0.0.1:8090", "127.0.0.1:" + Port));
 
+        // An exception on the UI thread fails the waiting test instead of leaving a dialog open.
+        Application.ThreadException += (sender, e) => s_expUi = e.Exception;
         Thread ui = new Thread(() => CGDeal.Run(AppPath));
         ui.IsBackground = true;
         ui.SetApartmentState(ApartmentState.STA);
@@ -71,10 +74,12 @@ public sealed class App
     {
         for (int i = 0; i < 600; i++)
         {
+            if (s_expUi != null) throw new Exception("the program failed", s_expUi);
             if (Get(cond)) return;
             Thread.Sleep(50);
         }
-        throw new TimeoutException(what);
+        frmMsg msg = Get(() => Application.OpenForms.OfType<frmMsg>().FirstOrDefault(f => f.Visible));
+        throw new TimeoutException(what + (msg != null ? ", a message box says " + Get(() => Field<Label>(msg, "lbl_Text").Text) : ""));
     }
 
     /// <summary>Waits for the message box, answers it (Enter or Escape) and gives its text.</summary>
@@ -83,7 +88,15 @@ public sealed class App
         frmMsg msg = null;
         WaitFor(() => (msg = Application.OpenForms.OfType<frmMsg>().FirstOrDefault(f => f.Visible)) != null, "a message box");
         string text = Get(() => Field<Label>(msg, "lbl_Text").Text.Trim('　'));
-        Post(() => Raise(msg, "OnKeyDown", new KeyEventArgs(bYes ? Keys.Return : Keys.Escape)));
+        // A key that comes before the box's modal loop runs is lost, so it is pressed until it closes.
+        for (int i = 0; i < 30 && Get(() => msg.Visible); i++)
+        {
+            Post(() =>
+            {
+                if (msg.Visible) Raise(msg, "OnKeyDown", new KeyEventArgs(bYes ? Keys.Return : Keys.Escape));
+            });
+            Thread.Sleep(100 * i);
+        }
         WaitFor(() => !msg.Visible, "the message box to close");
         return text;
     }
