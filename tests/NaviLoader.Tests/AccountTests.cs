@@ -34,6 +34,14 @@ public class AccountTests
         App.Click(App.Ctl<Label>(login, "btn_login"));
     }
 
+    /// <summary>Starts the weather as the program does and waits for its answer.</summary>
+    static void Weather()
+    {
+        App.WaitFor(() => CGDeal.g_tWeather == null || !CGDeal.g_tWeather.IsAlive, "the weather before");
+        App.Do(CGDeal.StartWeather);
+        App.WaitFor(() => !CGDeal.g_tWeather.IsAlive, "the weather");
+    }
+
     [Fact]
     public void SignInChecksTheNameAndPasswordAndSignsOut()
     {
@@ -44,6 +52,7 @@ public class AccountTests
         Assert.Equal("密码不能为空！", App.Answer());
         SignIn(name, "wrong1");
         Assert.Equal("登录时，用户名或密码错误！", App.Answer());
+        App.Idle(Login, "m_tLogin");
 
         SignIn(name, "secret1");
         App.WaitFor(() => App.Field<Control>(Login, "btn_login").Text == "注 销", "the signed-in view");
@@ -61,14 +70,14 @@ public class AccountTests
     {
         ucWeather weather = App.Main.m_ucWeather;
         App.Do(() => CWebGlobal.g_stRegist = null);
-        App.Do(CGDeal.StartWeather);
-        App.WaitFor(() => App.Field<Label>(weather, "lbl_City").Text == "北京  2026-12-14", "Beijing's weather");
+        Weather();
+        Assert.Equal("北京  2026-12-14", App.Text(weather, "lbl_City"));
         Assert.Equal("晴转多云 -2℃-8℃", App.Text(weather, "lbl_Temp"));
         Assert.True(App.Get(() => App.Field<PictureBox>(weather, "pic_Winfo1").Image != null && App.Field<PictureBox>(weather, "pic_Winfo2").Image != null));
 
         App.Do(() => CGDeal.SetIni("Weather", "City", "0999"));
-        App.Do(CGDeal.StartWeather);
-        App.WaitFor(() => App.Field<Label>(weather, "lbl_City").Text == "暂时无法获取天气信息", "no weather");
+        Weather();
+        Assert.Equal("暂时无法获取天气信息", App.Text(weather, "lbl_City"));
         App.Do(() => CGDeal.SetIni("Weather", "City", "010"));
     }
 
@@ -103,6 +112,7 @@ public class AccountTests
         type("txt_code", App.Text(reg, "err_code"));
         App.Click(App.Ctl<Label>(reg, "btn_regist"));
         Assert.Equal("注册时，用户名已经存在！", App.Answer());
+        App.Idle(reg, "m_tRegist");
 
         name = "new" + name;
         type("txt_username", name);
@@ -128,9 +138,11 @@ public class AccountTests
         App.Do(() => App.Field<TextBox>(advice, "txt_Advice").Text = text);
         App.Click(submit);
         Assert.Equal("请先登录，再反馈。", App.Answer());
+        App.Idle(advice, "m_tAdvice");
 
         SignIn(NewUser("010"), "secret1");
         App.WaitFor(() => CWebGlobal.g_stRegist != null, "the sign-in");
+        App.Idle(Login, "m_tLogin");
         App.Click(submit);
         Assert.Equal("提交成功，谢谢您的反馈！", App.Answer());
         Assert.Contains(CWebGlobal.g_stRegist.userid + "\t软件相关问题\t" + text, File.ReadAllText(App.ServerData + "/advice.txt"));

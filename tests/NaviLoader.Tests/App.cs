@@ -117,6 +117,12 @@ public sealed class App
         Post(() => Raise(c, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)));
     }
 
+    /// <summary>Waits until the page's worker thread (a private field) has ended.</summary>
+    public static void Idle(object page, string thread)
+    {
+        WaitFor(() => Field<Thread>(page, thread) == null || !Field<Thread>(page, thread).IsAlive, thread + " to end");
+    }
+
     /// <summary>Gets a private control of a page, as the test thread may read it.</summary>
     public static T Ctl<T>(object page, string name) => Get(() => Field<T>(page, name));
 

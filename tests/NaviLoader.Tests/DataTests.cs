@@ -210,7 +210,7 @@ public class DataTests
                 App.Main.OnFunc_ClickDataManage(1);
             });
             Assert.NotEqual("", App.Answer());
-            App.WaitFor(() => App.Main.m_ucSelcUDisk.Visible, "the drive page");
+            App.WaitFor(() => App.Main.m_ucSelcUDisk != null && App.Main.m_ucSelcUDisk.Visible, "the drive page");
             Assert.True(App.Get(() => Module1.g_pstDataInfo == null));
         }
         finally
