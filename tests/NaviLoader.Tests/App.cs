@@ -98,6 +98,8 @@ public sealed class App
             Thread.Sleep(100 * i);
         }
         WaitFor(() => !msg.Visible, "the message box to close");
+        // That answer may come from the box's last loop; this one comes after the code that showed it.
+        Get(() => 0);
         return text;
     }
 
