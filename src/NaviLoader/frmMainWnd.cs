@@ -337,7 +337,11 @@ namespace NaviLoader
             }
             else if (sender.Equals(OnCase_picHelp))
             {
-                System.Diagnostics.Process.Start("http://club.navihelp.example/android/aq.jsp");	
+                // Mono (6.8) can't shell-execute a URL on Linux; xdg-open hands it to the system's browser.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    System.Diagnostics.Process.Start("xdg-open", "http://club.navihelp.example/android/aq.jsp");
+                else
+                    System.Diagnostics.Process.Start("http://club.navihelp.example/android/aq.jsp");
 
                 // The help button only opens the page in the default browser and leaves the window
                 // as it is.
