@@ -245,7 +245,7 @@ internal partial class Module1
         systemTime->wMilliseconds = (ushort)now.Millisecond;
     }
 
-    // Mono's named mutexes are per process, so a lock file with the owner's pid marks the name.
+    // Mono's named mutexes are per process, so a lock file naming the owner process marks the name.
     public static unsafe partial void* CreateMutexW(_SECURITY_ATTRIBUTES* attributes, int initialOwner, char* name)
     {
         MutexLock mutex = new MutexLock();
@@ -261,14 +261,15 @@ internal partial class Module1
             int self = Process.GetCurrentProcess().Id;
             try
             {
+                string owner = File.Exists(mutex.LockFile) ? File.ReadAllText(mutex.LockFile).Trim() : "";
                 int pid;
-                if (File.Exists(mutex.LockFile) && int.TryParse(File.ReadAllText(mutex.LockFile).Trim(), out pid) && pid != self && IsProcessAlive(pid))
+                if (int.TryParse(owner.Split(' ')[0], out pid) && pid != self && owner == ProcessStamp(pid))
                 {
                     winLastError = 183;
                 }
                 else
                 {
-                    File.WriteAllText(mutex.LockFile, self.ToString());
+                    File.WriteAllText(mutex.LockFile, ProcessStamp(self));
                     mutex.Owner = true;
                 }
             }
@@ -281,21 +282,24 @@ internal partial class Module1
         return AddHandle(mutex);
     }
 
-    private static bool IsProcessAlive(int pid)
+    // A live process as "pid start-time", "" for an ended one. Mono's Process.HasExited can't tell
+    // for a process it didn't start; Linux's /proc can, and its start time keeps a pid that a later
+    // process took over from passing for the owner.
+    private static string ProcessStamp(int pid)
     {
         try
         {
-            // Mono's Process.HasExited can't tell for a process it didn't start; Linux's /proc can
-            // (a process that has ended but isn't reaped yet keeps an empty command line there).
             if (Directory.Exists("/proc/self"))
             {
-                return File.Exists("/proc/" + pid + "/cmdline") && File.ReadAllText("/proc/" + pid + "/cmdline").Length > 0;
+                string stat = File.ReadAllText("/proc/" + pid + "/stat");
+                string[] fields = stat.Substring(stat.LastIndexOf(')') + 2).Split(' ');
+                return fields[0] == "Z" ? "" : pid + " " + fields[19];
             }
-            return !Process.GetProcessById(pid).HasExited;
+            return Process.GetProcessById(pid).HasExited ? "" : pid.ToString();
         }
         catch (Exception)
         {
-            return false;
+            return "";
         }
     }
 
