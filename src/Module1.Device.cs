@@ -100,14 +100,16 @@ internal partial class Module1
         CIni* pIni = stackalloc CIni[1];
         char* szKey = stackalloc char[16];
         char* szValue = stackalloc char[260];
+        char* szEmpty = stackalloc char[1];
 
+        *szEmpty = '\0';
         DeviceIniOpen(pIni);
         int nCount = CIniRead(pIni, szSection, Str("Count", szKey, 16), 0);
         *(int*)pDeviceIni = nCount;
         *(char***)((nint)pDeviceIni + 8) = nCount > 0 ? (char**)@new((uint)(nCount * sizeof(char*))) : null;
         for (int i = 0; i < nCount; i++)
         {
-            CIniRead(pIni, szSection, Str((i + 1).ToString(), szKey, 16), Str("", szValue, 260), szValue, 260);
+            CIniRead(pIni, szSection, Str((i + 1).ToString(), szKey, 16), szEmpty, szValue, 260);
             char* szItem = (char*)@new((wcslen(szValue) + 1) * 2);
             wcscpy(szItem, szValue);
             (*(char***)((nint)pDeviceIni + 8))[i] = szItem;
@@ -231,7 +233,7 @@ internal partial class Module1
         char* szKey = stackalloc char[8];
 
         OpenVerIni(pIni, pszSubPath, szPath);
-        CIniRead(pIni, Str("Ver", szKey, 8), (char*)((nint)pDataVer + 784), Str("", szValue, 20), szValue, 20);
+        CIniRead(pIni, Str("Ver", szKey, 8), (char*)((nint)pDataVer + 784), Str("", szKey + 4, 4), szValue, 20);
         *szVer = 0;
         int nLen = WideCharToAnsi(szValue, szVer, 20);
         return nLen > 0 ? 1 : 0;
@@ -259,10 +261,12 @@ internal partial class Module1
             CIniDeleteKey(pIni, szKey, (char*)((nint)pDataVer + 784));
             return;
         }
-        for (int i = 0; i < 19 && (szValue[i] = (char)szVer[i]) != '\0'; i++)
+        int i;
+        for (i = 0; i < 19 && szVer[i] != 0; i++)
         {
+            szValue[i] = (char)szVer[i];
         }
-        szValue[19] = '\0';
+        szValue[i] = '\0';
         CIniWrite(pIni, szKey, (char*)((nint)pDataVer + 784), szValue);
     }
 
