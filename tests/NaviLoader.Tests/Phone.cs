@@ -9,7 +9,7 @@ using NaviLoader;
 /// </summary>
 public static class Phone
 {
-    public static string DataPath => App.PhonePath + "/autonavi/data";
+    public static string DataPath => App.PhonePath + "/navi/data";
     public static string PcPath => App.AppPath + "/MapData";
 
     public static unsafe void Use(params string[] filesAndVersions)
