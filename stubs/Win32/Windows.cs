@@ -16,10 +16,10 @@ internal partial class Module1
         return Control.FromHandle(new IntPtr((int)(long)hWnd));
     }
 
-    private static int DeliverMessage(Control ctrl, uint msg, uint wParam, int lParam)
+    private static int DeliverMessage(Control ctrl, uint msg, uint wParam, IntPtr lParam)
     {
         // wParam widens as a 32-bit process's would, so (int)m.WParam gives back the value sent.
-        object[] args = { Message.Create(ctrl.Handle, (int)msg, (IntPtr)(int)wParam, (IntPtr)lParam) };
+        object[] args = { Message.Create(ctrl.Handle, (int)msg, (IntPtr)(int)wParam, lParam) };
         controlWndProc.Invoke(ctrl, args);
         int result = (int)(long)((Message)args[0]).Result;
         Form form = ctrl as Form ?? ctrl.FindForm();
@@ -57,7 +57,7 @@ internal partial class Module1
         {
             return 0;
         }
-        Func<int> send = () => DeliverMessage(ctrl, Msg, wParam, lParam);
+        Func<int> send = () => DeliverMessage(ctrl, Msg, wParam, (IntPtr)lParam);
         return ctrl.InvokeRequired ? (int)ctrl.Invoke(send) : send();
     }
 
@@ -68,7 +68,7 @@ internal partial class Module1
         {
             return 0;
         }
-        ctrl.BeginInvoke((Func<int>)(() => DeliverMessage(ctrl, msg, wParam, lParam)));
+        ctrl.BeginInvoke((Func<int>)(() => DeliverMessage(ctrl, msg, wParam, (IntPtr)lParam)));
         return 1;
     }
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using NaviLoader;
 using Xunit;
@@ -49,47 +48,32 @@ public class DeviceTests
         App.Answer(true);
         App.WaitFor(() => App.Text(App.Main, "OnFunc_lblDevice") == "三星I9000", "the saved model");
         Assert.False(App.Get(() => page.Visible));
-
-        Environment.SetEnvironmentVariable("NAVI_DRIVES", "");
-        App.Click(App.Ctl<Label>(App.Main, "OnFunc_lblChooseDevice"));
-        App.Click(setPath);
-        Assert.Equal("没有找到可移动磁盘，请把手机设为U盘模式后再试！", App.Answer());
-        Environment.SetEnvironmentVariable("NAVI_DRIVES", "E=" + App.PhonePath);
-    }
-
-    static unsafe void DeviceChange(int nEvent)
-    {
-        IntPtr record = Marshal.AllocHGlobal(20);
-        Marshal.WriteInt32(record, 0, 20);
-        Marshal.WriteInt32(record, 4, 2);
-        Marshal.WriteInt32(record, 8, 0);
-        Marshal.WriteInt32(record, 12, 1 << 4);
-        Marshal.WriteInt32(record, 16, 0);
-        App.Post(() =>
-        {
-            Message m = Message.Create(App.Main.Handle, 0x0219, (IntPtr)nEvent, record);
-            typeof(Form).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(App.Main, new object[] { m });
-        });
     }
 
     [Fact]
-    public unsafe void APluggedInPhoneLocksTheWindowUntilItsDriveIsSetAndPullingItOutForgetsIt()
+    public unsafe void PullingThePhoneOutForgetsItAndPluggingItInLocksTheWindowUntilItsDriveIsSet()
     {
-        File.WriteAllText(App.PhonePath + "/navidevice.ini", "[Device]\nName=HTC G7\n");
-        DeviceChange(0x8000);
-        App.WaitFor(() => App.Main.m_ucSelcUDisk != null && App.Main.m_ucSelcUDisk.Visible, "the drive page");
-        App.Click(App.Ctl<Label>(App.Main, "OnFunc_lblAdvice"));
-        Assert.Equal("请先选择盘符！", App.Answer());
-
-        App.Click(App.Ctl<Label>(App.Main.m_ucSelcUDisk, "btn_SelcUDisk"));
-        App.Answer(true);
-        App.WaitFor(() => App.Text(App.Main, "OnFunc_lblDevice") == "HTC G7", "the phone's model");
-        App.WaitFor(() => CGDeal.g_bCheckData == 0, "the list");
-
-        DeviceChange(0x8004);
+        Phone.Use();
+        Directory.Move(App.PhonePath, App.PhonePath + ".out");
         App.WaitFor(() => App.Text(App.Main, "OnFunc_lblDevice") == "", "the phone forgotten");
         Assert.True(App.Get(() => CGDeal.g_pDevice == null && Module1.g_pstDataInfo == null));
         Assert.Equal("", App.Text(App.Main, "OnFunc_lblPixel"));
+        Assert.False(App.Get(() => App.Main.m_ucOprtData.Visible));
+        App.Click(App.Ctl<Label>(App.Main, "OnFunc_lblChooseDevice"));
+        App.WaitFor(() => App.Main.m_ucSelcUDisk != null && App.Main.m_ucSelcUDisk.Visible, "the drive page");
+        Label setPath = App.Ctl<Label>(App.Main.m_ucSelcUDisk, "btn_SelcUDisk");
+        App.Click(setPath);
+        Assert.Equal("没有找到可移动磁盘，请把手机设为U盘模式后再试！", App.Answer());
+
+        Directory.Move(App.PhonePath + ".out", App.PhonePath);
+        App.WaitFor(() => App.Field<string>(App.Main, "OnFunc_strWarn") != null, "the plugged-in phone");
+        Assert.True(App.Get(() => App.Main.m_ucSelcUDisk.Visible));
+        App.Click(App.Ctl<Label>(App.Main, "OnFunc_lblAdvice"));
+        Assert.Equal("请先选择盘符！", App.Answer());
+        App.Click(setPath);
+        Assert.Equal("可移动磁盘 NAVIPHONE(E:) 是您的手机吗？", App.Answer(true));
+        App.WaitFor(() => App.Text(App.Main, "OnFunc_lblDevice") == "摩托XT800", "the phone's model");
+        App.WaitFor(() => CGDeal.g_bCheckData == 0, "the list");
     }
 
     [Fact]

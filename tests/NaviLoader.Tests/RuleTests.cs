@@ -10,6 +10,12 @@ using Xunit;
 /// </summary>
 public unsafe class RuleTests
 {
+    // The program starts first, so its device timer finds the phone already there.
+    public RuleTests()
+    {
+        App.Start();
+    }
+
     static int Compare(string server, string phone)
     {
         IntPtr a = Marshal.StringToHGlobalAnsi(server), b = Marshal.StringToHGlobalAnsi(phone);
@@ -125,7 +131,6 @@ public unsafe class RuleTests
     [Fact]
     public void TheLogGetsATimedLine()
     {
-        App.Start();
         CLogEx.LogString("日志测试 42");
         string[] lines = File.ReadAllLines(App.AppPath + "/NaviLoader.log");
         string last = lines[lines.Length - 1];
