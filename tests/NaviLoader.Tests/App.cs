@@ -97,9 +97,9 @@ public sealed class App
             });
             Thread.Sleep(100 * i);
         }
-        WaitFor(() => !msg.Visible, "the message box to close");
-        // That answer may come from the box's last loop; this one comes after the code that showed it.
-        Get(() => 0);
+        // Mono destroys the box's handle once its modal loop has ended, so this answer comes after
+        // the code that showed it.
+        WaitFor(() => !msg.IsHandleCreated, "the message box to close");
         return text;
     }
 
