@@ -37,29 +37,29 @@ class CWebGlobal
         Stream  newStream = webReq.GetRequestStream();
         if (newStream == null) return null;
         newStream.Write(data, 0, size);
-
-        // The request stream is still open at this point and is closed only after the response
-        // arrives.
-        HttpWebResponse httpWebResponse =(HttpWebResponse)webReq.GetResponse();
         newStream.Close();
         newStream = null;
-        if (httpWebResponse==null ||httpWebResponse.StatusCode!=HttpStatusCode.OK)
-        {//error
-            return null;
+
+        // Disposing the response closes its stream and reader and frees its connection for the
+        // next request to the same server, whatever the reply.
+        using (HttpWebResponse httpWebResponse =(HttpWebResponse)webReq.GetResponse())
+        {
+            if (httpWebResponse==null ||httpWebResponse.StatusCode!=HttpStatusCode.OK)
+            {//error
+                return null;
+            }
+
+            newStream = httpWebResponse.GetResponseStream();
+            if (newStream == null) return null;
+            StreamReader strReader = new StreamReader(newStream, System.Text.Encoding.GetEncoding("gb2312"));
+            if (strReader == null) return null;
+
+            XmlDocument xmlDocument = new XmlDocument();
+            if (xmlDocument == null) return null;
+            xmlDocument.LoadXml(strReader.ReadToEnd());
+
+            return xmlDocument;
         }
-
-        newStream = httpWebResponse.GetResponseStream();
-        if (newStream == null) return null;
-        StreamReader strReader = new StreamReader(newStream, System.Text.Encoding.GetEncoding("gb2312"));
-        if (strReader == null) return null;
-
-        XmlDocument xmlDocument = new XmlDocument();
-        if (xmlDocument == null) return null;
-        xmlDocument.LoadXml(strReader.ReadToEnd());
-        // Closing the response frees its connection for the next request to the same server.
-        httpWebResponse.Close();
-
-        return xmlDocument;
     }
 
     public static unsafe XmlDocument GetResponse(String url, String str)
@@ -73,12 +73,16 @@ class CWebGlobal
         sbyte *p = (sbyte*)ip.ToPointer();
         int datasize = (int)Module1.strlen(p);
         
-        xmlDocument = GetResponse(url, p, datasize);
-        
-        IntPtr ptr = new System.IntPtr((void*)p);
-        // The unmanaged copy is freed after the request. If GetResponse throws, this line is
-        // skipped.
-        Marshal.FreeHGlobal(ptr);
+        try
+        {
+            xmlDocument = GetResponse(url, p, datasize);
+        }
+        finally
+        {
+            IntPtr ptr = new System.IntPtr((void*)p);
+            // The unmanaged copy is freed after the request, also when it throws.
+            Marshal.FreeHGlobal(ptr);
+        }
 
         return xmlDocument;
     }
@@ -541,6 +545,7 @@ class CWebGlobal
             info.winfo = tmp[0];
             info.png = tmp[1];
         }
+        sr.Close();
     }
 
     public static string[] GetWinfoPng(string winfo)

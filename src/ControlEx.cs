@@ -128,6 +128,7 @@ class ControlEx : Control
         graphicsPath.AddPolygon(p_Ret);
         graphicsPath.CloseAllFigures();
         Region region = new Region(graphicsPath);
+        graphicsPath.Dispose();
         con.Region = region;
     }
 }

@@ -75,7 +75,8 @@ namespace NaviLoader
                 e.Cancel = true;
                 CGDeal.ShowMsg("正在操作，请取消操作后在关闭！", 1);
             }
-            CGDeal.g_bfrmMainInit = 0;
+            else
+                CGDeal.g_bfrmMainInit = 0;
 
         }
 
@@ -226,8 +227,8 @@ namespace NaviLoader
                      */
                 case WM.WM_FrmMainInit: //界面初始化完成，告诉进程启动工作
                     // The restore and flash happen only while the main form is marked as
-                    // initialised. FormClosing sets the flag back to 0, so a late WM_FrmMainInit
-                    // then does nothing.
+                    // initialised. A close that goes ahead sets the flag back to 0, so a late
+                    // WM_FrmMainInit then does nothing.
                     if (CGDeal.g_bfrmMainInit == 1)
                     {
                         OnCase_ShowWindows(1);

@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using NaviLoader;
 using Xunit;
@@ -79,6 +83,49 @@ public class AccountTests
         Weather();
         Assert.Equal("暂时无法获取天气信息", App.Text(weather, "lbl_City"));
         App.Do(() => CGDeal.SetIni("Weather", "City", "010"));
+
+        // A server that answers with a web page, not XML: each reply gives its connection back
+        // (two at a time per server), so the third request doesn't wait for one.
+        TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+        tcp.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/weather";
+        tcp.Stop();
+        HttpListener page = new HttpListener();
+        page.Prefixes.Add(url + "/");
+        page.Start();
+        byte[] html = Encoding.ASCII.GetBytes("<html><body>Welcome<br></body></html>");
+        new Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    using (HttpListenerResponse rsp = page.GetContext().Response)
+                    {
+                        rsp.ContentLength64 = html.Length;
+                        rsp.OutputStream.Write(html, 0, html.Length);
+                    }
+                }
+            }
+            catch (HttpListenerException)
+            {
+            }
+        }) { IsBackground = true }.Start();
+        string strUrl = CWebGlobal.g_stWebUrl.Weather;
+        try
+        {
+            CWebGlobal.g_stWebUrl.Weather = url;
+            for (int i = 0; i < 3; i++)
+            {
+                Weather();
+                Assert.Equal("暂时无法获取天气信息", App.Text(weather, "lbl_City"));
+            }
+        }
+        finally
+        {
+            CWebGlobal.g_stWebUrl.Weather = strUrl;
+            page.Close();
+        }
     }
 
     [Fact]

@@ -177,7 +177,7 @@ public class DataTests
     }
 
     [Fact]
-    public void CancelStopsALargeDownloadAndTheWindowWontCloseWhileItRuns()
+    public unsafe void CancelStopsALargeDownloadAndTheWindowWontCloseWhileItRuns()
     {
         Phone.Use();
         Tick("上海");
@@ -193,7 +193,12 @@ public class DataTests
         Assert.False(File.Exists(Phone.PcPath + "/shanghai.dat"));
         Assert.False(File.Exists(Phone.DataPath + "/shanghai.dat"));
         Assert.Equal("上海(手机没有数据)", App.Get(() => Node("上海").Text));
-        App.Do(() => CGDeal.g_bfrmMainInit = 1);
+
+        // The window stayed open, so the message that it is set up still brings it back.
+        App.Click(App.Ctl<Control>(App.Main, "OnCase_picMin"));
+        App.WaitFor(() => NotifyEx.IsShow(), "the tray icon");
+        App.Do(() => Module1.PostMessageW(CGDeal.g_hMainWnd, 3024u, 0u, 0));
+        App.WaitFor(() => !NotifyEx.IsShow(), "the window back");
     }
 
     [Fact]
