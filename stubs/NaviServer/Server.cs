@@ -57,7 +57,7 @@ namespace NaviServer
             if (listener != null) listener.Close();
         }
 
-        private static int FreePort()
+        public static int FreePort()
         {
             TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
             tcp.Start();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -86,10 +85,7 @@ public class AccountTests
 
         // A server that answers with a web page, not XML: each reply gives its connection back
         // (two at a time per server), so the third request doesn't wait for one.
-        TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
-        tcp.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/weather";
-        tcp.Stop();
+        string url = "http://127.0.0.1:" + NaviServer.Server.FreePort() + "/weather";
         HttpListener page = new HttpListener();
         page.Prefixes.Add(url + "/");
         page.Start();
