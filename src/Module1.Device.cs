@@ -470,7 +470,7 @@ internal partial class Module1
     /// <summary>
     /// Resolves the entry's url against [WebUrl] MapData into the web location at +360.
     /// </summary>
-    internal static unsafe int abo(CGDLoad* self, char* szUrlPath)
+    internal static unsafe int CGDLoadSetWebLocation(CGDLoad* self, char* szUrlPath)
     {
         Uri uri;
         if (szUrlPath == null || *szUrlPath == '\0' || !Uri.TryCreate(CWebGlobal.g_stWebUrl.MapData, UriKind.Absolute, out uri) ||
@@ -501,7 +501,7 @@ internal partial class Module1
         *(int*)((nint)self + 1392) = 0;
         *(int*)((nint)self + 1396) = 1;
         *(int*)((nint)self + 1400) = 0;
-        if (abo(self, szUrlPath) != 0)
+        if (CGDLoadSetWebLocation(self, szUrlPath) != 0)
         {
             Uri uri = new Uri(new String(szWebLoc));
             fixed (char* szHost = uri.Host, szObject = uri.PathAndQuery, szAgent = "NaviLoader", szVerb = "GET")

@@ -1,4 +1,4 @@
-using g;
+using CrtImplementationDetails;
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
@@ -532,7 +532,7 @@ internal partial class Module1
     internal static bool NeedsInitialization()
     {
         int needed;
-        if (yk() && !fx || yl() && !fz && __native_startup_state == __enative_startup_state.__uninitialized)
+        if (HasPerProcess() && !processInitialized || HasNative() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized)
         {
             needed = 1;
         }
@@ -546,7 +546,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInitialized()
     {
-        return fy;
+        return initialized;
     }
 
     internal static void ResetDomainEntered()
@@ -586,14 +586,14 @@ internal partial class Module1
 
     internal static unsafe void InitializeDefaultDomain(LanguageSupport* languageSupport)
     {
-        GcRootAssign((k*)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        yo();
+        GcRootAssign((GcRoot*)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        InitializeDefaultDomainInternal();
     }
 
     [DebuggerStepThrough]
     internal static unsafe void RegisterUnload(LanguageSupport* languageSupport)
     {
-        GcRootAssign((k*)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
+        GcRootAssign((GcRoot*)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new EventHandler(DomainUnload));
     }
 
@@ -603,26 +603,27 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// gi guards _cexit, so the native runtime shutdown and the startup-state reset happen at most
-    /// once.
+    /// nativeRuntimeStarted guards _cexit, so the native runtime shutdown and the startup-state
+    /// reset happen at most once.
     /// </summary>
     internal static unsafe int DefaultDomainExit(void* cookie)
     {
         _exit_callback();
-        fx = false;
-        if (gi)
+        processInitialized = false;
+        if (nativeRuntimeStarted)
         {
             _cexit();
             __native_startup_state = __enative_startup_state.__uninitialized;
-            gi = false;
+            nativeRuntimeStarted = false;
         }
-        fz = false;
+        nativeInitialized = false;
         return 0;
     }
 
     /// <summary>
     /// Interlocked.Exchange lets the body run at most once even if the unload event fires again,
-    /// and only after domainEntered was set. zg runs only when the decrement of ga reaches zero.
+    /// and only after domainEntered was set. UninitializeDefaultDomain runs only when the decrement
+    /// of domainCount reaches zero.
     /// </summary>
     [PrePrepareMethod]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -630,11 +631,11 @@ internal partial class Module1
     {
         if (domainEntered != 0 && Interlocked.Exchange(ref unloadHandled, 1) == 0)
         {
-            bool lastDomain = Interlocked.Decrement(ref ga) == 0;
+            bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
             _app_exit_callback();
             if ((byte)(lastDomain ? 1 : 0) != 0)
             {
-                zg();
+                UninitializeDefaultDomain();
             }
         }
     }
@@ -645,11 +646,11 @@ internal partial class Module1
     {
         try
         {
-            bool lastDomain = (byte)((Interlocked.Decrement(ref ga) == 0) ? 1 : 0) != 0;
+            bool lastDomain = (byte)((Interlocked.Decrement(ref domainCount) == 0) ? 1 : 0) != 0;
             CallAppExit();
             if (lastDomain)
             {
-                zg();
+                UninitializeDefaultDomain();
             }
         }
         catch (Exception ex)
@@ -676,17 +677,17 @@ internal partial class Module1
         {
             // The stored message names the stage being attempted. If a later step throws,
             // ThrowModuleLoadException reports that stage.
-            GcRootAssign((k*)languageSupport, "The C++ module failed to load.\n");
+            GcRootAssign((GcRoot*)languageSupport, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
             }
             finally
             {
-                Interlocked.Increment(ref ga);
+                Interlocked.Increment(ref domainCount);
                 counted = true;
             }
-            zc(languageSupport);
+            InitializeLanguageSupportInternal(languageSupport);
         }
         catch (Exception ex)
         {
@@ -694,7 +695,7 @@ internal partial class Module1
             {
                 CleanupOnFailure(languageSupport, ex);
             }
-            ThrowModuleLoadException(GcRootGetString((k*)languageSupport), ex);
+            ThrowModuleLoadException(GcRootGetString((GcRoot*)languageSupport), ex);
         }
         catch
         {
@@ -702,19 +703,19 @@ internal partial class Module1
             {
                 CleanupOnFailure(languageSupport, null);
             }
-            ThrowModuleLoadException(GcRootGetString((k*)languageSupport), (Exception)null);
+            ThrowModuleLoadException(GcRootGetString((GcRoot*)languageSupport), (Exception)null);
         }
     }
 
     internal static unsafe LanguageSupport* ConstructLanguageSupport(LanguageSupport* languageSupport)
     {
-        GcRootConstruct((k*)languageSupport);
+        GcRootConstruct((GcRoot*)languageSupport);
         return languageSupport;
     }
 
     internal static unsafe void DestructLanguageSupport(LanguageSupport* languageSupport)
     {
-        GcRootDestruct((k*)languageSupport);
+        GcRootDestruct((GcRoot*)languageSupport);
     }
 
     /// <summary>
@@ -722,7 +723,7 @@ internal partial class Module1
     /// targets null until GcRootAssign stores a string.
     /// </summary>
     [DebuggerStepThrough]
-    internal static unsafe k* GcRootConstruct(k* root)
+    internal static unsafe GcRoot* GcRootConstruct(GcRoot* root)
     {
         IntPtr handle = (IntPtr)GCHandle.Alloc(null);
         *(int*)root = (int)handle;
@@ -734,7 +735,7 @@ internal partial class Module1
     /// would use a freed handle.
     /// </summary>
     [DebuggerStepThrough]
-    internal static unsafe void GcRootDestruct(k* root)
+    internal static unsafe void GcRootDestruct(GcRoot* root)
     {
         IntPtr handle = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)handle;
@@ -743,7 +744,7 @@ internal partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static unsafe k* GcRootAssign(k* root, string text)
+    internal static unsafe GcRoot* GcRootAssign(GcRoot* root, string text)
     {
         IntPtr handle = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)handle;
@@ -751,7 +752,7 @@ internal partial class Module1
         return root;
     }
 
-    internal static unsafe string GcRootGetString(k* root)
+    internal static unsafe string GcRootGetString(GcRoot* root)
     {
         IntPtr handle = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)handle;
@@ -776,7 +777,7 @@ internal partial class Module1
     internal static unsafe void SetLockObject(object value)
     {
         lockHandle = null;
-        zs(value);
+        SetLockObjectInternal(value);
     }
 
     [DebuggerStepThrough]
@@ -784,7 +785,7 @@ internal partial class Module1
     internal static bool IsLockCreated()
     {
         int created;
-        if (zt() == null)
+        if (GetLockObject() == null)
         {
             created = 0;
         }
@@ -806,15 +807,15 @@ internal partial class Module1
         {
             object value = new object();
             lockHandle = null;
-            zs(value);
+            SetLockObjectInternal(value);
             lockRefCount = 0;
         }
         lockRefCount++;
     }
 
     /// <summary>
-    /// zu runs when the count returns to zero. Calls must balance AddLockReference, or the count
-    /// goes negative and zu is never reached again.
+    /// DestroyLock runs when the count returns to zero. Calls must balance AddLockReference, or the
+    /// count goes negative and DestroyLock is never reached again.
     /// </summary>
     [DebuggerStepThrough]
     internal static void RemoveLockReference()
@@ -822,20 +823,20 @@ internal partial class Module1
         lockRefCount--;
         if (lockRefCount == 0)
         {
-            zu();
+            DestroyLock();
         }
     }
 
     [DebuggerStepThrough]
     internal static void EnterLock()
     {
-        Monitor.Enter(zt());
+        Monitor.Enter(GetLockObject());
     }
 
     [DebuggerStepThrough]
     internal static void ExitLock()
     {
-        Monitor.Exit(zt());
+        Monitor.Exit(GetLockObject());
     }
 
     /// <summary>
@@ -849,7 +850,7 @@ internal partial class Module1
         bool entered = false;
         if (IsLockCreated())
         {
-            Monitor.Enter(zt());
+            Monitor.Enter(GetLockObject());
             entered = true;
         }
         return entered;
@@ -862,7 +863,7 @@ internal partial class Module1
         bool exited = false;
         if (IsLockCreated())
         {
-            Monitor.Exit(zt());
+            Monitor.Exit(GetLockObject());
             exited = true;
         }
         return exited;
@@ -882,7 +883,7 @@ internal partial class Module1
         lockRefCount--;
         if (lockRefCount == 0)
         {
-            zu();
+            DestroyLock();
         }
     }
 
@@ -899,9 +900,9 @@ internal partial class Module1
         if (AcquireLockReference() == expected)
         {
             IntPtr memory = Marshal.AllocHGlobal(128);
-            gn = (delegate*<void>*)_encode_pointer(memory.ToPointer());
-            go = gn;
-            gm = 32u;
+            __onexitbegin_m = (delegate*<void>*)_encode_pointer(memory.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             result = 1;
         }
         return result;
@@ -2218,7 +2219,7 @@ internal partial class Module1
             else
             {
                 TUnzip* unzip = *(TUnzip**)((nint)handleData + 4);
-                lasterrorU = aav(unzip, index, ze);
+                lasterrorU = TUnzipGet(unzip, index, ze);
                 result = lasterrorU;
             }
         }
@@ -2244,7 +2245,7 @@ internal partial class Module1
             else
             {
                 TUnzip* unzip = *(TUnzip**)((nint)handleData + 4);
-                lasterrorU = aaw(unzip, name, ic, index, ze);
+                lasterrorU = TUnzipFind(unzip, name, ic, index, ze);
                 result = lasterrorU;
             }
         }
@@ -2270,7 +2271,7 @@ internal partial class Module1
             else
             {
                 TUnzip* unzip = *(TUnzip**)((nint)handleData + 4);
-                lasterrorU = aax(unzip, index, dst, len, flags);
+                lasterrorU = TUnzipUnzip(unzip, index, dst, len, flags);
                 result = lasterrorU;
             }
         }
@@ -2311,7 +2312,7 @@ internal partial class Module1
             else
             {
                 TUnzip* unzip = *(TUnzip**)((nint)handleData + 4);
-                lasterrorU = aau(unzip, dir);
+                lasterrorU = TUnzipSetUnzipBaseDir(unzip, dir);
                 result = lasterrorU;
             }
         }
@@ -2536,12 +2537,13 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// szWebLoc is filled only when abo reports success. nLen is the capacity in characters.
+    /// szWebLoc is filled only when CGDLoadSetWebLocation reports success. nLen is the capacity in
+    /// characters.
     /// </summary>
     internal static unsafe int CGDLoadGetWebLocation(CGDLoad* self, char* szUrlPath, char* szWebLoc, int nLen)
     {
         int result;
-        if (abo(self, szUrlPath) == 0)
+        if (CGDLoadSetWebLocation(self, szUrlPath) == 0)
         {
             result = 0;
         }

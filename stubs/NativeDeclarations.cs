@@ -4,38 +4,38 @@
 // plain, types are empty: nothing here is ever called.
 using System;
 using System.Runtime.CompilerServices;
-using g;
+using CrtImplementationDetails;
 
 internal partial class Module1
 {
-    internal static bool fx;
-    internal static bool fy;
-    internal static bool fz;
-    internal static bool gi;
-    internal static int ga;
-    internal static uint gm;
-    internal static unsafe delegate*<void>* gn;
-    internal static unsafe delegate*<void>* go;
+    internal static bool processInitialized;
+    internal static bool initialized;
+    internal static bool nativeInitialized;
+    internal static bool nativeRuntimeStarted;
+    internal static int domainCount;
+    internal static uint __exit_list_size;
+    internal static unsafe delegate*<void>* __onexitbegin_m;
+    internal static unsafe delegate*<void>* __onexitend_m;
     internal static __enative_startup_state __native_startup_state;
     internal static uint __native_dllmain_reason = uint.MaxValue;
     internal static uint __native_vcclrit_reason = uint.MaxValue;
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern bool yk();
+    internal static extern bool HasPerProcess();
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern bool yl();
+    internal static extern bool HasNative();
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern void yo();
+    internal static extern void InitializeDefaultDomainInternal();
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void zc(LanguageSupport* languageSupport);
+    internal static extern unsafe void InitializeLanguageSupportInternal(LanguageSupport* languageSupport);
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern void zg();
+    internal static extern void UninitializeDefaultDomain();
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern void zs(object value);
+    internal static extern void SetLockObjectInternal(object value);
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern object zt();
+    internal static extern object GetLockObject();
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern void zu();
+    internal static extern void DestroyLock();
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern void _app_exit_callback();
     [MethodImpl(MethodImplOptions.Unmanaged)]
@@ -44,13 +44,13 @@ internal partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe HZIP__* OpenZipInternal(void* z, uint len, uint flags, sbyte* password);
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe uint aau(TUnzip* self, char* dir);
+    internal static extern unsafe uint TUnzipSetUnzipBaseDir(TUnzip* self, char* dir);
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe uint aav(TUnzip* self, int index, ZIPENTRY* ze);
+    internal static extern unsafe uint TUnzipGet(TUnzip* self, int index, ZIPENTRY* ze);
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe uint aaw(TUnzip* self, char* name, bool ic, int* index, ZIPENTRY* ze);
+    internal static extern unsafe uint TUnzipFind(TUnzip* self, char* name, bool ic, int* index, ZIPENTRY* ze);
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe uint aax(TUnzip* self, int index, void* dst, uint len, uint flags);
+    internal static extern unsafe uint TUnzipUnzip(TUnzip* self, int index, void* dst, uint len, uint flags);
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int unzlocal_GetCurrentFileInfoInternal(unz_s* file, unz_file_info_s* pfile_info, unz_file_info_internal_s* pfile_info_internal, sbyte* szFileName, uint fileNameBufferSize, void* extraField, uint extraFieldBufferSize, sbyte* szComment, uint commentBufferSize);
     [MethodImpl(MethodImplOptions.Unmanaged)]
@@ -68,7 +68,7 @@ internal enum __enative_startup_state
     __initialized
 }
 
-namespace g
+namespace CrtImplementationDetails
 {
     internal class Progress
     {
@@ -83,7 +83,7 @@ namespace g
 
 internal class ThisModule { }
 internal struct LanguageSupport { }
-internal struct k { }
+internal struct GcRoot { }
 
 internal struct HWND__ { }
 internal struct HINSTANCE__ { }
