@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using System.Windows.Forms;
+using NS_CG;
 
 delegate void NotifyEvent(int type);
 /// <summary>
@@ -26,12 +27,12 @@ class NotifyEx
         s_tsmiClose = new ToolStripMenuItem();
         s_tsmiClose.Text = "关闭";
         // tsmiClick passes this Tag to the handler after Convert.ToInt32.
-        s_tsmiClose.Tag = 2;
+        s_tsmiClose.Tag = (int)NotifyID.Exit;
         s_tsmiClose.Click += new EventHandler(tsmiClick);
 
         s_tsmiShow = new ToolStripMenuItem();
         s_tsmiShow.Text = "显示";
-        s_tsmiShow.Tag = 1;
+        s_tsmiShow.Tag = (int)NotifyID.Open;
         s_tsmiShow.Click += new EventHandler(tsmiClick);
 
         s_cmsNotify = new ContextMenuStrip();
@@ -105,8 +106,8 @@ class NotifyEx
         {
             return;
         }
-        // A double-click always reports 3, whatever the menu Tags hold.
-        s_NotifyEvent(3);
+        // A double-click always reports Left, whatever the menu Tags hold.
+        s_NotifyEvent((int)NotifyID.Left);
     }
 
     static private void tsmiClick(object sender, EventArgs e)

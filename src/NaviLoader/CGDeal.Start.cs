@@ -69,7 +69,7 @@ namespace NaviLoader
             g_frmMainWnd = new frmMainWnd();
             g_hMainWnd = (HWND__*)g_frmMainWnd.Handle;
             g_bfrmMainInit = 1;
-            Module1.PostMessageW(g_hMainWnd, 3024u, 0u, 0);
+            Module1.PostMessageW(g_hMainWnd, frmMainWnd.WM.WM_FrmMainInit, 0u, 0);
             StartWeather();
             Application.Run(g_frmMainWnd);
         }

@@ -73,7 +73,7 @@ namespace NaviLoader
         unsafe static public void MoveWindows(HWND__* hWnd)
         {
             Module1.ReleaseCapture();
-            Module1.SendMessageW(hWnd, 274u, 61458u, 0);
+            Module1.SendMessageW(hWnd, frmMainWnd.WM.WM_SYSCOMMAND, 61458u, 0);
         }
 
         unsafe static public int ShowMsg(String str, int nNum)

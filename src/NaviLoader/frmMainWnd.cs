@@ -26,7 +26,7 @@ namespace NaviLoader
         /*------------------------------
          * 消息常量
          */
-        private static class WM
+        internal static class WM
         {
             public const int WM_SYSCOMMAND   = 0x0112;
             public const int WM_DEVICECHANGE = 0x0219;

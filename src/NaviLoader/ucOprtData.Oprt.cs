@@ -189,7 +189,7 @@ namespace NaviLoader
             Module1.memset(m_pLoad, 0, (uint)sizeof(CGDLoad));
             Module1.CGDLoadConstruct(m_pLoad);
             *(int*)m_pLoad = (int)(nint)CGDeal.g_hMainWnd;
-            *(int*)((nint)m_pLoad + 4) = 3026;
+            *(int*)((nint)m_pLoad + 4) = frmMainWnd.WM.WM_OprtMsg;
             Module1.CGDLoadSetShow(m_pLoad, 1);
             CGDeal.g_pDevice->nDoneSize = 0;
             CGDeal.g_pDevice->nCurSize = 0;
@@ -214,7 +214,7 @@ namespace NaviLoader
             {
                 Module1.CGDLoadSetInfo(m_pLoad, szInfo, 0);
             }
-            Module1.SendMessage(CGDeal.g_hMainWnd, 3026u, 0u, 0);
+            Module1.SendMessage(CGDeal.g_hMainWnd, frmMainWnd.WM.WM_OprtMsg, 0u, 0);
         }
 
         unsafe void ShowPrg(String strInfo, String strCancel)

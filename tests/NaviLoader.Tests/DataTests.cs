@@ -197,7 +197,7 @@ public class DataTests
         // The window stayed open, so the message that it is set up still brings it back.
         App.Click(App.Ctl<Control>(App.Main, "OnCase_picMin"));
         App.WaitFor(() => NotifyEx.IsShow(), "the tray icon");
-        App.Do(() => Module1.PostMessageW(CGDeal.g_hMainWnd, 3024u, 0u, 0));
+        App.Do(() => Module1.PostMessageW(CGDeal.g_hMainWnd, frmMainWnd.WM.WM_FrmMainInit, 0u, 0));
         App.WaitFor(() => !NotifyEx.IsShow(), "the window back");
     }
 
