@@ -435,43 +435,25 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsDllMainReasonSet()
     {
-        int isSet;
-        if (__native_dllmain_reason == uint.MaxValue)
-        {
-            isSet = 0;
-        }
-        else
-        {
-            isSet = 1;
-        }
-        return (byte)isSet != 0;
+        return __native_dllmain_reason != uint.MaxValue;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsProcessAttach()
     {
-        return (byte)((__native_dllmain_reason == 1) ? 1 : 0) != 0;
+        return __native_dllmain_reason == 1;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsProcessDetach()
     {
-        return (byte)((__native_dllmain_reason == 0) ? 1 : 0) != 0;
+        return __native_dllmain_reason == 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsVcclritReasonSet()
     {
-        int isSet;
-        if (__native_vcclrit_reason == uint.MaxValue)
-        {
-            isSet = 0;
-        }
-        else
-        {
-            isSet = 1;
-        }
-        return (byte)isSet != 0;
+        return __native_vcclrit_reason != uint.MaxValue;
     }
 
     /// <summary>
@@ -482,44 +464,17 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInitializationAllowed()
     {
-        int dllMainSet;
         if (__native_dllmain_reason == uint.MaxValue)
         {
-            dllMainSet = 0;
+            return true;
         }
-        else
-        {
-            dllMainSet = 1;
-        }
-        if ((byte)dllMainSet == 0)
+
+        if (__native_vcclrit_reason != uint.MaxValue)
         {
             return true;
         }
 
-        int vcclritSet;
-        if (__native_vcclrit_reason == uint.MaxValue)
-        {
-            vcclritSet = 0;
-        }
-        else
-        {
-            vcclritSet = 1;
-        }
-        if ((byte)vcclritSet != 0)
-        {
-            return true;
-        }
-
-        int allowed;
-        if ((byte)((__native_dllmain_reason == 1) ? 1 : 0) == 0 && (byte)((__native_dllmain_reason == 0) ? 1 : 0) == 0)
-        {
-            allowed = 1;
-        }
-        else
-        {
-            allowed = 0;
-        }
-        return (byte)allowed != 0;
+        return __native_dllmain_reason != 1 && __native_dllmain_reason != 0;
     }
 
     internal static unsafe int EmptyCallback(void* cookie)
@@ -531,16 +486,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization()
     {
-        int needed;
-        if (HasPerProcess() && !processInitialized || HasNative() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized)
-        {
-            needed = 1;
-        }
-        else
-        {
-            needed = 0;
-        }
-        return (byte)needed != 0;
+        return HasPerProcess() && !processInitialized || HasNative() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -633,7 +579,7 @@ internal partial class Module1
         {
             bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
             _app_exit_callback();
-            if ((byte)(lastDomain ? 1 : 0) != 0)
+            if (lastDomain)
             {
                 UninitializeDefaultDomain();
             }
@@ -646,7 +592,7 @@ internal partial class Module1
     {
         try
         {
-            bool lastDomain = (byte)((Interlocked.Decrement(ref domainCount) == 0) ? 1 : 0) != 0;
+            bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
             CallAppExit();
             if (lastDomain)
             {
@@ -703,7 +649,7 @@ internal partial class Module1
             {
                 CleanupOnFailure(languageSupport, null);
             }
-            ThrowModuleLoadException(GcRootGetString((GcRoot*)languageSupport), (Exception)null);
+            ThrowModuleLoadException(GcRootGetString((GcRoot*)languageSupport), null);
         }
     }
 
@@ -784,16 +730,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockCreated()
     {
-        int created;
-        if (GetLockObject() == null)
-        {
-            created = 0;
-        }
-        else
-        {
-            created = 1;
-        }
-        return (byte)created != 0;
+        return GetLockObject() != null;
     }
 
     /// <summary>
@@ -895,9 +832,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool expected = true;
         int result = 0;
-        if (AcquireLockReference() == expected)
+        if (AcquireLockReference())
         {
             IntPtr memory = Marshal.AllocHGlobal(128);
             __onexitbegin_m = (delegate*<void>*)_encode_pointer(memory.ToPointer());
@@ -911,8 +847,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool expected = true;
-        if (AcquireLockReference() == expected)
+        if (AcquireLockReference())
         {
             IntPtr memory = Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(memory.ToPointer());
@@ -968,7 +903,7 @@ internal partial class Module1
         int count = *(int*)pDeviceIni;
         char** items = *(char***)((nint)pDeviceIni + 8);
 
-        memset((void*)pDeviceIni, 0, 12u);
+        memset(pDeviceIni, 0, 12u);
 
         if (items == null)
         {
@@ -982,7 +917,7 @@ internal partial class Module1
                 delete(items[i]);
             }
         }
-        delete((void*)items);
+        delete(items);
     }
 
     /// <summary>
@@ -1078,14 +1013,12 @@ internal partial class Module1
 
     internal static unsafe int CreateDirectory(char* lpPathName, _SECURITY_ATTRIBUTES* lpSecurityAttributes)
     {
-        int result = CreateDirectoryW(lpPathName, lpSecurityAttributes);
-        return result;
+        return CreateDirectoryW(lpPathName, lpSecurityAttributes);
     }
 
     internal static unsafe int DeleteFile(char* lpFileName)
     {
-        int result = DeleteFileW(lpFileName);
-        return result;
+        return DeleteFileW(lpFileName);
     }
 
     /// <summary>
@@ -1106,8 +1039,7 @@ internal partial class Module1
     internal static unsafe int CIniRead(CIni* self, char* section, char* key, int nDefault)
     {
         // GetPrivateProfileIntW returns nDefault when the section or key is absent.
-        int result = (int)GetPrivateProfileIntW(section, key, nDefault, (char*)self);
-        return result;
+        return (int)GetPrivateProfileIntW(section, key, nDefault, (char*)self);
     }
 
     internal static unsafe void CIniRead(CIni* self, char* section, char* key, char* strDefault, char* buf, int size)
@@ -1139,8 +1071,7 @@ internal partial class Module1
 
     internal static unsafe int vswprintf(char* _String, char* _Format, sbyte* _Ap)
     {
-        int result = _vswprintf(_String, _Format, _Ap);
-        return result;
+        return _vswprintf(_String, _Format, _Ap);
     }
 
     /// <summary>
@@ -1329,8 +1260,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* strstr(sbyte* _Str, sbyte* _SubStr)
     {
-        sbyte* result = NativeStrStr(_Str, _SubStr);
-        return result;
+        return NativeStrStr(_Str, _SubStr);
     }
 
     /// <summary>
@@ -1449,8 +1379,7 @@ internal partial class Module1
             items += size - size;
         }
 
-        void* result = calloc(items, size);
-        return result;
+        return calloc(items, size);
     }
 
     internal static unsafe void zcfree(void* opaque, void* ptr)
@@ -1557,7 +1486,7 @@ internal partial class Module1
             {
                 CloseHandle(*(void**)((nint)stream + 4));
             }
-            delete((void*)stream);
+            delete(stream);
             result = 0;
         }
         return result;
@@ -1764,7 +1693,7 @@ internal partial class Module1
             {
                 break;
             }
-            if (lufread((void*)buffer, readSize, 1u, fin) != 1u)
+            if (lufread(buffer, readSize, 1u, fin) != 1u)
             {
                 break;
             }
@@ -1793,7 +1722,7 @@ internal partial class Module1
 
         if (buffer != null)
         {
-            free((void*)buffer);
+            free(buffer);
         }
         return foundPosition;
     }
@@ -1807,17 +1736,16 @@ internal partial class Module1
         }
         else
         {
-            unz_s* archive = file;
-            if (*(int*)((nint)archive + 124) != 0)
+            if (*(int*)((nint)file + 124) != 0)
             {
                 unzCloseCurrentFile(file);
             }
             // The stream is closed even if closing the open entry failed, and the archive block is
             // then freed.
-            lufclose(*(LUFILE**)archive);
-            if (archive != null)
+            lufclose(*(LUFILE**)file);
+            if (file != null)
             {
-                free((void*)archive);
+                free(file);
             }
             result = 0;
         }
@@ -1842,8 +1770,7 @@ internal partial class Module1
 
     internal static unsafe int unzGetCurrentFileInfo(unz_s* file, unz_file_info_s* pfile_info, sbyte* szFileName, uint fileNameBufferSize, void* extraField, uint extraFieldBufferSize, sbyte* szComment, uint commentBufferSize)
     {
-        int result = unzlocal_GetCurrentFileInfoInternal(file, pfile_info, null, szFileName, fileNameBufferSize, extraField, extraFieldBufferSize, szComment, commentBufferSize);
-        return result;
+        return unzlocal_GetCurrentFileInfoInternal(file, pfile_info, null, szFileName, fileNameBufferSize, extraField, extraFieldBufferSize, szComment, commentBufferSize);
     }
 
     /// <summary>
@@ -1860,20 +1787,10 @@ internal partial class Module1
         }
         else
         {
-            unz_s* archive = file;
-            *(int*)((nint)archive + 20) = *(int*)((nint)archive + 36);
-            *(int*)((nint)archive + 16) = 0;
-            int error = unzlocal_GetCurrentFileInfoInternal(file, (unz_file_info_s*)((nint)archive + 40), (unz_file_info_internal_s*)((nint)archive + 120), null, 0u, null, 0u, null, 0u);
-            uint fileOk;
-            if (error == 0)
-            {
-                fileOk = 1;
-            }
-            else
-            {
-                fileOk = 0;
-            }
-            *(int*)((nint)archive + 24) = (int)fileOk;
+            *(int*)((nint)file + 20) = *(int*)((nint)file + 36);
+            *(int*)((nint)file + 16) = 0;
+            int error = unzlocal_GetCurrentFileInfoInternal(file, (unz_file_info_s*)((nint)file + 40), (unz_file_info_internal_s*)((nint)file + 120), null, 0u, null, 0u, null, 0u);
+            *(int*)((nint)file + 24) = error == 0 ? 1 : 0;
             result = error;
         }
         return result;
@@ -1892,30 +1809,20 @@ internal partial class Module1
         }
         else
         {
-            unz_s* archive = file;
-            if (*(int*)((nint)archive + 24) == 0)
+            if (*(int*)((nint)file + 24) == 0)
             {
                 result = -100;
             }
-            else if (*(int*)((nint)archive + 16) + 1 == *(int*)((nint)archive + 4))
+            else if (*(int*)((nint)file + 16) + 1 == *(int*)((nint)file + 4))
             {
                 result = -100;
             }
             else
             {
-                *(int*)((nint)archive + 20) = *(int*)((nint)archive + 20) + (*(int*)((nint)archive + 72) + 46 + *(int*)((nint)archive + 76) + *(int*)((nint)archive + 80));
-                *(int*)((nint)archive + 16) = *(int*)((nint)archive + 16) + 1;
-                int error = unzlocal_GetCurrentFileInfoInternal(file, (unz_file_info_s*)((nint)archive + 40), (unz_file_info_internal_s*)((nint)archive + 120), null, 0u, null, 0u, null, 0u);
-                uint fileOk;
-                if (error == 0)
-                {
-                    fileOk = 1;
-                }
-                else
-                {
-                    fileOk = 0;
-                }
-                *(int*)((nint)archive + 24) = (int)fileOk;
+                *(int*)((nint)file + 20) = *(int*)((nint)file + 20) + (*(int*)((nint)file + 72) + 46 + *(int*)((nint)file + 76) + *(int*)((nint)file + 80));
+                *(int*)((nint)file + 16) = *(int*)((nint)file + 16) + 1;
+                int error = unzlocal_GetCurrentFileInfoInternal(file, (unz_file_info_s*)((nint)file + 40), (unz_file_info_internal_s*)((nint)file + 120), null, 0u, null, 0u, null, 0u);
+                *(int*)((nint)file + 24) = error == 0 ? 1 : 0;
                 result = error;
             }
         }
@@ -2036,8 +1943,7 @@ internal partial class Module1
         {
             return -102;
         }
-        unz_s* archive = file;
-        file_in_zip_read_info_s* info = *(file_in_zip_read_info_s**)((nint)archive + 124);
+        file_in_zip_read_info_s* info = *(file_in_zip_read_info_s**)((nint)file + 124);
         if (info == null)
         {
             return -102;
@@ -2063,9 +1969,9 @@ internal partial class Module1
         // The info block is freed last because the calls above still read its fields.
         if (info != null)
         {
-            free((void*)info);
+            free(info);
         }
-        *(int*)((nint)archive + 124) = 0;
+        *(int*)((nint)file + 124) = 0;
         return result;
     }
 
@@ -2079,30 +1985,29 @@ internal partial class Module1
         {
             return -102;
         }
-        unz_s* archive = file;
         uint readSize = uSizeBuf;
-        if (readSize > (uint)*(int*)((nint)archive + 8))
+        if (readSize > (uint)*(int*)((nint)file + 8))
         {
-            readSize = (uint)*(int*)((nint)archive + 8);
+            readSize = (uint)*(int*)((nint)file + 8);
         }
 
-        if (lufseek(*(LUFILE**)archive, *(int*)((nint)archive + 28) + 22, 0) != 0)
+        if (lufseek(*(LUFILE**)file, *(int*)((nint)file + 28) + 22, 0) != 0)
         {
             return -1;
         }
         if (readSize > 0)
         {
             szComment[0] = 0;
-            if (lufread((void*)szComment, readSize, 1u, *(LUFILE**)archive) != 1u)
+            if (lufread(szComment, readSize, 1u, *(LUFILE**)file) != 1u)
             {
                 return -1;
             }
         }
         // A terminator is written only when the buffer is longer than the comment. A buffer
         // exactly the comment's size is left unterminated.
-        if (szComment != null && uSizeBuf > (uint)*(int*)((nint)archive + 8))
+        if (szComment != null && uSizeBuf > (uint)*(int*)((nint)file + 8))
         {
-            szComment[*(int*)((nint)archive + 8)] = 0;
+            szComment[*(int*)((nint)file + 8)] = 0;
         }
         return (int)readSize;
     }
@@ -2171,9 +2076,9 @@ internal partial class Module1
         TUnzipDestruct(self);
         if ((deletethis & 1U) != 0U)
         {
-            delete((void*)self);
+            delete(self);
         }
-        return (void*)self;
+        return self;
     }
 
     internal static unsafe HZIP__* OpenZipHandle(void* h, sbyte* password)
@@ -2183,7 +2088,7 @@ internal partial class Module1
 
     internal static unsafe HZIP__* OpenZip(char* fn, sbyte* password)
     {
-        return OpenZipInternal((void*)fn, 0, 2, password);
+        return OpenZipInternal(fn, 0, 2, password);
     }
 
     internal static unsafe HZIP__* OpenZip(void* z, uint len, sbyte* password)
@@ -2346,7 +2251,7 @@ internal partial class Module1
                 {
                     TUnzipDelete(unzip, 1);
                 }
-                delete((void*)handleData);
+                delete(handleData);
                 result = lasterrorU;
             }
         }
@@ -2364,16 +2269,7 @@ internal partial class Module1
         else
         {
             TUnzipHandleData* handleData = (TUnzipHandleData*)hz;
-            int isZip;
-            if (*(int*)handleData == 1)
-            {
-                isZip = 1;
-            }
-            else
-            {
-                isZip = 0;
-            }
-            result = isZip != 0;
+            result = *(int*)handleData == 1;
         }
         return result;
     }
@@ -2601,8 +2497,7 @@ internal partial class Module1
 
     internal static unsafe int SendMessage(HWND__* hWnd, uint Msg, uint wParam, int lParam)
     {
-        int result = SendMessageW(hWnd, Msg, wParam, lParam);
-        return result;
+        return SendMessageW(hWnd, Msg, wParam, lParam);
     }
 
     /// <summary>
@@ -2670,8 +2565,7 @@ internal partial class Module1
 
     internal static unsafe int MoveFile(char* lpExistingFileName, char* lpNewFileName)
     {
-        int result = MoveFileW(lpExistingFileName, lpNewFileName);
-        return result;
+        return MoveFileW(lpExistingFileName, lpNewFileName);
     }
 
     /// <summary>
@@ -2696,14 +2590,12 @@ internal partial class Module1
 
     internal static unsafe CUDisk* GetUDisk(uint aDiskMask)
     {
-        CUDisk* result = GetUDisk(GetUDiskChar(aDiskMask));
-        return result;
+        return GetUDisk(GetUDiskChar(aDiskMask));
     }
 
     internal static void MoveUDisk(uint aDiskMask)
     {
-        char uDiskChar = GetUDiskChar(aDiskMask);
-        MoveUDisk(uDiskChar);
+        MoveUDisk(GetUDiskChar(aDiskMask));
     }
 
     /// <summary>
@@ -2743,8 +2635,7 @@ internal partial class Module1
 
     internal static unsafe uint CDeviceGetFileAttributes(CDevice* self, char* szFileName)
     {
-        uint fileAttributes = GetFileAttributesW(szFileName);
-        return fileAttributes;
+        return GetFileAttributesW(szFileName);
     }
 
     /// <summary>
@@ -2757,8 +2648,7 @@ internal partial class Module1
 
     internal static unsafe long CDeviceGetFileSize(CDevice* self, char* szFolderName)
     {
-        long size = PcGetFileSize(szFolderName);
-        return size;
+        return PcGetFileSize(szFolderName);
     }
 
     internal static unsafe long CDeviceGetRemoteFileSize(CDevice* self, char* szFolderName)
@@ -2768,8 +2658,7 @@ internal partial class Module1
 
     internal static unsafe int CDeviceGetFreeSpace(CDevice* self, char* szDirectoryName, long* pnTotalMB, long* pnFreeMB)
     {
-        int result = PcGetFreeSpace(szDirectoryName, pnTotalMB, pnFreeMB);
-        return result;
+        return PcGetFreeSpace(szDirectoryName, pnTotalMB, pnFreeMB);
     }
 
     internal static unsafe int CDeviceGetRemoteFreeSpace(CDevice* self, char* szDirectoryName, long* pnTotalMB, long* pnFreeMB)
@@ -2779,8 +2668,7 @@ internal partial class Module1
 
     internal static unsafe int CDeviceCreateFolder(CDevice* self, char* szFolderName)
     {
-        int result = PcCreateFolder(szFolderName);
-        return result;
+        return PcCreateFolder(szFolderName);
     }
 
     internal static unsafe int CDeviceCreateRemoteFolder(CDevice* self, char* szFolderName)
@@ -2790,8 +2678,7 @@ internal partial class Module1
 
     internal static unsafe int CDeviceDeleteFile(CDevice* self, char* szFileName)
     {
-        int result = PcDeleteFile(szFileName);
-        return result;
+        return PcDeleteFile(szFileName);
     }
 
     internal static unsafe int CDeviceDeleteRemoteFile(CDevice* self, char* szFileName)
@@ -2801,8 +2688,7 @@ internal partial class Module1
 
     internal static unsafe int CDeviceDeleteFolder(CDevice* self, char* szFolderName, char* szFileType)
     {
-        int result = PcDeleteFolder(szFolderName, szFileType);
-        return result;
+        return PcDeleteFolder(szFolderName, szFileType);
     }
 
     internal static unsafe int CDeviceDeleteRemoteFolder(CDevice* self, char* szFolderName, char* szFileType)
@@ -2832,43 +2718,36 @@ internal partial class Module1
 
     internal static unsafe uint CUDiskGetFileAttributes(CUDisk* self, char* szFileName)
     {
-        uint fileAttributes = GetFileAttributesW(szFileName);
-        return fileAttributes;
+        return GetFileAttributesW(szFileName);
     }
 
     internal static unsafe long CUDiskGetFileSize(CUDisk* self, char* szFolderName)
     {
-        long size = PcGetFileSize(szFolderName);
-        return size;
+        return PcGetFileSize(szFolderName);
     }
 
     internal static unsafe int CUDiskGetFreeSpace(CUDisk* self, char* szDirectoryName, long* pnTotalMB, long* pnFreeMB)
     {
-        int result = PcGetFreeSpace(szDirectoryName, pnTotalMB, pnFreeMB);
-        return result;
+        return PcGetFreeSpace(szDirectoryName, pnTotalMB, pnFreeMB);
     }
 
     internal static unsafe int CUDiskCreateFolder(CUDisk* self, char* szFolderName)
     {
-        int result = PcCreateFolder(szFolderName);
-        return result;
+        return PcCreateFolder(szFolderName);
     }
 
     internal static unsafe int CUDiskDeleteFile(CUDisk* self, char* szFileName)
     {
-        int result = PcDeleteFile(szFileName);
-        return result;
+        return PcDeleteFile(szFileName);
     }
 
     internal static unsafe int CUDiskDeleteFolder(CUDisk* self, char* szFolderName, char* szFileType)
     {
-        int result = PcDeleteFolder(szFolderName, szFileType);
-        return result;
+        return PcDeleteFolder(szFolderName, szFileType);
     }
 
     internal static unsafe int CopyFile(char* lpExistingFileName, char* lpNewFileName, int bFailIfExists)
     {
-        int result = CopyFileW(lpExistingFileName, lpNewFileName, bFailIfExists);
-        return result;
+        return CopyFileW(lpExistingFileName, lpNewFileName, bFailIfExists);
     }
 }
