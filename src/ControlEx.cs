@@ -48,8 +48,7 @@ class ControlEx : Control
                 arr[x] = child;
                 continue;
             }
-            int k = j;
-            arr[x] = parent.Controls[k];
+            arr[x] = parent.Controls[j];
             j++;
         }
         // Layout is suspended so clearing and re-adding the controls produces one layout pass
@@ -76,12 +75,9 @@ class ControlEx : Control
         Point[] pArrPoint = new Point[nTotalAngle];
         int w, h;	//程序窗体的宽度和高度
         GraphicsPath graphicsPath = null;
-        Point[] p_Ret = null;
 
-        graphicsPath = null;
         w = con.Width;
         h = con.Height;
-        pArrPoint = new Point[nTotalAngle];
         // Top-left corner, walked clockwise from the left edge, runs from (0,5) to (5,0).
         pArrPoint[0] = new Point(0, nOffsetPix);
         pArrPoint[1] = new Point(nOffsetPix4, nOffsetPix);
@@ -120,12 +116,11 @@ class ControlEx : Control
         pArrPoint[33] = new Point(nOffsetPix4, h - nOffsetPix2);
         pArrPoint[34] = new Point(nOffsetPix4, h - nOffsetPix);
         pArrPoint[35] = new Point(0, h - nOffsetPix);
-        p_Ret = pArrPoint;
         graphicsPath = new GraphicsPath();
         graphicsPath.StartFigure();
         // The polygon closes itself, so the last point (0, h-5) joins back to (0,5) and forms the
         // left edge.
-        graphicsPath.AddPolygon(p_Ret);
+        graphicsPath.AddPolygon(pArrPoint);
         graphicsPath.CloseAllFigures();
         Region region = new Region(graphicsPath);
         graphicsPath.Dispose();
