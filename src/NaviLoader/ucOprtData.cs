@@ -67,7 +67,7 @@ namespace NaviLoader
             for (stCityNodes = m_stRootNodes, j = 0; j < stCityNodes.Count; ++ j )
             {
                 // Provinces are searched first, then their cities. On a match, j still holds the
-                // province's index, and line 394 relies on that to refresh the parent's icon.
+                // province's index, and the icon refresh below relies on that for the parent.
                 stSubDataNode = stCityNodes[j]; nCityID = Convert.ToInt32(stSubDataNode.Tag);
                 if (nCityID == nFootID) { stDataNode = stSubDataNode; break; }
 
