@@ -2583,7 +2583,7 @@ internal partial class Module1
                 break;
             }
             aDiskMask >>= 1;
-            i += '\u0001';
+            i++;
         }
         return i;
     }
