@@ -27,6 +27,7 @@ namespace NaviLoader
         /// </summary>
         static public int AppExit()
         {
+            NotifyEx.Hide();
             FreeGlobalData();
 
             Application.Exit();
